@@ -46,6 +46,13 @@ namespace CodeMaintainibility.Tests
         }
 
         [Fact]
+        public void HalsteadVolumeSplitsNullConditionalAccess()
+        {
+            // operators: ?.; operands: a (parameter), a, b
+            Assert.Equal(4 * Math.Log(3, 2), new HalsteadVolumeCalculator().GetMethodScore(Method("int M(A a) => a?.b;")), 6);
+        }
+
+        [Fact]
         public void HalsteadVolumeIsZeroForVocabularyOfOneOrLess()
         {
             Assert.Equal(0, new HalsteadVolumeCalculator().GetMethodScore(Method("void M() { }")));

@@ -50,8 +50,8 @@ namespace CodeMaintainibility.Calculator
 						operands.AddRange(member.ToString().Split(new[] { member.OperatorToken.Text }, StringSplitOptions.RemoveEmptyEntries));
 						break;
 					case ConditionalAccessExpressionSyntax conditional:
-						operators.Add(".?");
-						operands.AddRange(conditional.ToString().Split(new[] { ".?" }, StringSplitOptions.RemoveEmptyEntries));
+						operators.Add("?.");
+						operands.AddRange(conditional.ToString().Split(new[] { "?." }, StringSplitOptions.RemoveEmptyEntries));
 						break;
 					case InvocationExpressionSyntax invocation:
 						var invocationBodyText = invocation.Expression.ToString();
