@@ -77,6 +77,17 @@ namespace CodeMaintainibility.Tests
             Assert.Equal(1, new NumberOfLinesCalculator().GetMethodScore(method));
         }
 
+        [Fact]
+        public void MethodWithoutBodyIsMeasuredOnItsDeclaration()
+        {
+            var method = Method("abstract int M(int a, int b = 2);");
+
+            Assert.Equal(1, new CyclomaticComplexityCalculator().GetMethodScore(method));
+            // operators: =; operands: a, b, 2
+            Assert.Equal(4 * Math.Log(4, 2), new HalsteadVolumeCalculator().GetMethodScore(method), 6);
+            Assert.Equal(1, new NumberOfLinesCalculator().GetMethodScore(method));
+        }
+
         [Theory]
         [InlineData(5, 100, 10, 64)] // (171 - 5.2 ln 100 - 0.23 * 5 - 16.2 ln 10) * 100 / 171 = 63.51
         [InlineData(10, 0.5, 0, 99)] // HV <= 1 and LOC <= 1 drop their parts: (171 - 2.3) * 100 / 171 = 98.65

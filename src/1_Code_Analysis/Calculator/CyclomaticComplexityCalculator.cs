@@ -9,7 +9,7 @@ namespace CodeMaintainibility.Calculator
         public int GetMethodScore(BaseMethodDeclarationSyntax method)
         {
             var calc = 1; // ref: https://support.microsoft.com/pl-pl/help/2260240/visual-studio-team-system-code-metrics-cyclomatic-complexity
-            var methodNodes = (method.Body?.DescendantNodes().ToList()) ?? method.ExpressionBody?.DescendantNodes().ToList();
+            var methodNodes = (method.Body?.DescendantNodes().ToList()) ?? method.ExpressionBody?.DescendantNodes().ToList() ?? new System.Collections.Generic.List<Microsoft.CodeAnalysis.SyntaxNode>();
 
             calc += CalculateStatements<IfStatementSyntax>(methodNodes);
             calc += CalculateStatements<WhileStatementSyntax>(methodNodes);

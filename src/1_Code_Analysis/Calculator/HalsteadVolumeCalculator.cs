@@ -23,7 +23,7 @@ namespace CodeMaintainibility.Calculator
                 }    
             }
 
-            var methodNodes = (method.Body?.DescendantNodes().ToList()) ?? method.ExpressionBody?.DescendantNodes().ToList();
+            var methodNodes = (method.Body?.DescendantNodes().ToList()) ?? method.ExpressionBody?.DescendantNodes().ToList() ?? new List<SyntaxNode>();
             Calculate(methodNodes, operators, operands);
 
             var operators_count = operators.Count;

@@ -9,7 +9,7 @@ namespace CodeMaintainibility.Calculator
         public int GetMethodScore(BaseMethodDeclarationSyntax method)
         {
             var methodBlocks = method.Body?.DescendantNodesAndSelf().OfType<BlockSyntax>().ToArray();
-            var blocks = methodBlocks ?? method.ExpressionBody?.DescendantNodesAndSelf().OfType<BlockSyntax>();
+            var blocks = methodBlocks ?? method.ExpressionBody?.DescendantNodesAndSelf().OfType<BlockSyntax>() ?? Enumerable.Empty<BlockSyntax>();
 
             if (!blocks.Any())
                 return 1;
