@@ -1,5 +1,8 @@
+using Microsoft.CodeAnalysis;
 using Microsoft.CodeAnalysis.CSharp;
 using Microsoft.CodeAnalysis.CSharp.Syntax;
+using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace CodeMaintainibility.Calculator
@@ -9,7 +12,7 @@ namespace CodeMaintainibility.Calculator
         public int GetMethodScore(BaseMethodDeclarationSyntax method)
         {
             var calc = 1; // ref: https://support.microsoft.com/pl-pl/help/2260240/visual-studio-team-system-code-metrics-cyclomatic-complexity
-            var methodNodes = (method.Body?.DescendantNodes().ToList()) ?? method.ExpressionBody?.DescendantNodes().ToList() ?? new System.Collections.Generic.List<Microsoft.CodeAnalysis.SyntaxNode>();
+            var methodNodes = (method.Body?.DescendantNodes().ToList()) ?? method.ExpressionBody?.DescendantNodes().ToList() ?? new List<SyntaxNode>();
 
             calc += CalculateStatements<IfStatementSyntax>(methodNodes);
             calc += CalculateStatements<WhileStatementSyntax>(methodNodes);
@@ -34,12 +37,12 @@ namespace CodeMaintainibility.Calculator
             return calc;
         }
 
-        private int CalculateStatements<T>(System.Collections.Generic.List<Microsoft.CodeAnalysis.SyntaxNode> methodNodes)
+        private int CalculateStatements<T>(List<SyntaxNode> methodNodes)
         {
             return methodNodes.OfType<T>().Count();
         }
 
-        private int CalculateStatements<T>(System.Collections.Generic.List<Microsoft.CodeAnalysis.SyntaxNode> methodNodes, System.Func<T, bool> predicate)
+        private int CalculateStatements<T>(List<SyntaxNode> methodNodes, Func<T, bool> predicate)
         {
             return methodNodes.OfType<T>().Count(predicate);
         }

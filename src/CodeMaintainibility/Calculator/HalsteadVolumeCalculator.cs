@@ -39,9 +39,9 @@ namespace CodeMaintainibility.Calculator
             return length * Math.Log(vocabulary, 2);
         }
 
-		private void Calculate(System.Collections.Generic.List<Microsoft.CodeAnalysis.SyntaxNode> nodes, System.Collections.Generic.List<string> operators, System.Collections.Generic.List<string> operands)
+		private void Calculate(List<SyntaxNode> nodes, List<string> operators, List<string> operands)
 		{
-			foreach (SyntaxNode node in nodes)
+			foreach (var node in nodes)
 			{
 				switch (node)
 				{
