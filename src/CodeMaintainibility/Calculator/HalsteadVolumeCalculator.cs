@@ -89,9 +89,9 @@ namespace CodeMaintainibility.Calculator
 						operators.Add("new");
 						operands.Add(node.ToString());
 						break;
-					case AnonymousObjectCreationExpressionSyntax annonymousCreation:
+					case AnonymousObjectCreationExpressionSyntax anonymousCreation:
 						operators.Add("new");
-						operands.Add(annonymousCreation.ToString());
+						operands.Add(anonymousCreation.ToString());
 						break;
 					case TypeOfExpressionSyntax typeOf:
 						operands.Add(typeOf.Type.ToString());
